@@ -15,6 +15,7 @@ namespace AlveVio {
                 Open(typeof(PSCAssaySvc), typeof(IPSCAssaySvc), new BasicHttpBinding(), "http://localhost:8732/AlveVio/Assay"),
                 Open(typeof(PSCDistillationSvc), typeof(IPSCDistillationSvc), new BasicHttpBinding(), "http://localhost:8732/AlveVio/Distillation"),
                 Open(typeof(PSCSupplySvc), typeof(IPSCSupplySvc), new BasicHttpBinding(), "http://localhost:8732/AlveVio/Supply"),
+                Open(typeof(PSCSpotCrudeSvc), typeof(IPSCSpotCrudeSvc), new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:8731/AlveVio/SpotCrude"),
             };
         }
         
