@@ -157,6 +157,19 @@ namespace AlveVio {
     }
     
     [DataContract]
+    [KnownType(typeof(Case))]
+    [KnownType(typeof(Component))]
+    [KnownType(typeof(CompositeDataValue))]
+    [KnownType(typeof(Crude))]
+    [KnownType(typeof(Cut))]
+    [KnownType(typeof(Mode))]
+    [KnownType(typeof(NonCrude))]
+    [KnownType(typeof(Period))]
+    [KnownType(typeof(Property))]
+    [KnownType(typeof(PropertyCalculator))]
+    [KnownType(typeof(Result))]
+    [KnownType(typeof(Tower))]
+    [KnownType(typeof(UnitOfMeasure))]
     public class EntityBase : IEntityBase {
         
         /// <summary>

@@ -40,7 +40,7 @@ namespace AlveVio {
         
         public IEnumerable<EntityBase> GetAssayLibrary() {
             lock (Submitted) {
-                return Submitted.Select(m => new EntityBase { Name = m.Name, Description = m.Description, References = m.References }).ToList();
+                return Submitted.ToList<EntityBase>();
             }
         }
         

@@ -34,7 +34,7 @@ namespace AlveVio.Tests {
             var found = svc.GetAssays(new[] { "Brent" }).Single();
             Assert.Equal(new[] { "B1", "B2" }, found.Crudes.Select(c => c.Name));
             Assert.Empty(svc.GetAssays(new[] { "Nowhere" }));
-            Assert.Contains("Ural", svc.GetAssayLibrary().Select(e => e.Name));
+            Assert.Equal("U1", svc.GetAssayLibrary().OfType<Mode>().Single(m => m.Name == "Ural").Crudes.Single().Name);
             Assert.Equal("Hello World", svc.GetHelloWorld());
         }
         
